@@ -1,0 +1,15 @@
+using UnityEngine;
+
+public class RotateBehaviour : MonoBehaviour {
+    public UnityEngine.Vector3 RotationAmount;
+	// Use this for initialization
+	void Start () {
+		
+	}
+	 // Update is called once per frame
+	 void Update () {
+		 // Scaling by the frame time makes RotationAmount degrees per second on each axis,
+		 // whatever the frame rate.
+		 transform.Rotate(RotationAmount * Time.deltaTime);
+	 }
+}

@@ -43,9 +43,9 @@ public class AlphaButtonClickMask : MonoBehaviour, ICanvasRaycastFilter
         Vector2 local;
 
         RectTransformUtility.ScreenPointToLocalPointInRectangle(_image.rectTransform, sp, eventCamera, out local);
-        // This adds 1 to the local point over the rect size, which maps a point to 0 to 1 only
-        // when the pivot is at the top right; with a width of 200, a local x of -50 gives 0.75.
-        var percent = new Vector2(1.0f + local.x / _image.rectTransform.rect.width, 1.0f + local.y / _image.rectTransform.rect.height);
+        // The local point is measured from the pivot, so adding the pivot to the local point over
+        // the rect size maps it to 0 to 1; with a centre pivot and a width of 200, a local x of -50 gives 0.25.
+        var percent = new Vector2(_image.rectTransform.pivot.x + local.x / _image.rectTransform.rect.width, _image.rectTransform.pivot.y + local.y / _image.rectTransform.rect.height);
         // The fraction is placed inside the sprite's own rectangle so atlas sprites sample their
         // region, then divided by the texture size to get UV coordinates.
         var pos = new Vector2(_image.sprite.rect.x + percent.x * _image.sprite.rect.width , _image.sprite.rect.y + percent.y * _image.sprite.rect.height);

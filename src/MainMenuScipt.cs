@@ -81,9 +81,8 @@ public class MainMenuScipt : MonoBehaviour {
 		EventManager.ClickSoundEvent();
 		SettingDialoge.GetComponent<Animator>().SetBool("in",false);
 		SettingDialoge.GetComponent<Animator>().SetBool("out",true);
-		// The wait uses this object's animator state length, not the dialog's, so the dialog's out
-		// animation may be cut short or outlast it.
-		Invoke("DisableSettingDialoge",GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).length);
+		// The dialog is hidden once its own out animation has played.
+		Invoke("DisableSettingDialoge",SettingDialoge.GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).length);
 	}
 	void DisableSettingDialoge(){
 		SettingDialoge.SetActive(false);

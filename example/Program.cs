@@ -130,7 +130,7 @@ public static class Program {
 			button.AddComponent<AlphaButtonClickMask>();
 		} else if (level == 1) {
 			var selection = Obj("ModeSelection");
-			selection.AddComponent<Animator>().clips = 1;
+			selection.AddComponent<Animator>().stateLength = 0.5f;
 			var mode = selection.AddComponent<ModeSelection>();
 			mode.sound = Sound();
 			mode.loading = Obj("loading", false);

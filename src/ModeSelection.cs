@@ -83,9 +83,8 @@ public class ModeSelection : MonoBehaviour {
 	}
 	IEnumerator SceneChange(int num)
 	{
-		// This waits as many seconds as there are clips playing on layer 0, not for a clip's
-		// length.
-		yield return new WaitForSeconds(GetComponent<Animator>().GetCurrentAnimatorClipInfo(0).Length);
+		// This waits for the out animation's length.
+		yield return new WaitForSeconds(GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).length);
 		if(num==1){
 			Application.LoadLevel(Application.loadedLevel+num);
 		}

@@ -237,21 +237,17 @@ namespace UnityEngine {
 	}
 
 	public class Animator : Component {
-		// What the scene sets: the current state's length and how many clips play on layer 0.
+		// What the scene sets: the current state's length.
 		public float stateLength;
-		public int clips;
 		Dictionary<string, bool> bools = new Dictionary<string, bool>();
 		public void SetBool (string name, bool value) { bools[name] = value; }
 		public bool GetBool (string name) { return bools.TryGetValue(name, out var value) && value; }
 		public AnimatorStateInfo GetCurrentAnimatorStateInfo (int layer) { return new AnimatorStateInfo { length = stateLength }; }
-		public AnimatorClipInfo[] GetCurrentAnimatorClipInfo (int layer) { return new AnimatorClipInfo[clips]; }
 	}
 
 	public struct AnimatorStateInfo {
 		public float length;
 	}
-
-	public struct AnimatorClipInfo {}
 
 	public class WaitForSeconds {
 		public float seconds;

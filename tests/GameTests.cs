@@ -118,7 +118,7 @@ public class GameTests {
 	[Fact]
 	public void CareerPlayWaitsForTheAnimationThenLoadsScene2 () {
 		Play("SceneManager.LoadScene 1", "ModeSelection.Career", "ModeSelection.Play");
-		Assert.DoesNotContain("scene 2", Type("wait 0.8"));
+		Assert.DoesNotContain("scene 2", Type("wait 0.3"));
 		Assert.Contains("scene 2 loaded", Type("wait 0.2"));
 	}
 

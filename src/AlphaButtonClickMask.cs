@@ -10,16 +10,16 @@ public class AlphaButtonClickMask : MonoBehaviour, ICanvasRaycastFilter
     {
         _image = GetComponent<Image>();
         // This throws if the Image has no sprite.
-        Texture2D sprite = _image.sprite.texture;
+        Texture2D texture = _image.sprite.texture;
 
         var hadError = false;
-        if (sprite != null)
+        if (texture != null)
         {
             try
             {
                 // this throws an exception when texture is not readable
                 // (http://docs.unity3d.com/ScriptReference/Texture2D.GetPixels.html)
-                sprite.GetPixels32();
+                texture.GetPixels32();
             }
             catch (UnityException e)
             {

@@ -1,7 +1,7 @@
 using UnityEngine;
 
 public class RotateBehaviour : MonoBehaviour {
-    public UnityEngine.Vector3 RotationAmount;
+    public Vector3 RotationAmount;
 	// Use this for initialization
 	void Start () {
 		
